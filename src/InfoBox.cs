@@ -1,0 +1,42 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Bobbing hint that disappears, together with infoBox2, at the first mouse press.
+/// </summary>
+public class InfoBox : MonoBehaviour
+{
+	public GameObject infoBox2;
+	private Vector3 position;
+	private float angle;
+	public float speed;
+	public float move;
+	/// <summary>
+	/// Unity calls only Awake with a capital A, so this never runs and the bob swings around y = 0
+	/// from the start.
+	/// </summary>
+	private void awake()
+	{
+		position = base.transform.position;
+	}
+	private void Update()
+	{
+		angle += Time.deltaTime * speed;
+		position.y = Mathf.Sin(angle) * move;
+		base.transform.position = position;
+		GetTouch();
+	}
+	private void GetTouch()
+	{
+		if (Input.GetMouseButtonDown(0))
+		{
+			UnityEngine.Object.Destroy(infoBox2);
+			UnityEngine.Object.Destroy(base.gameObject);
+		}
+		if (Input.GetMouseButtonDown(1))
+		{
+			UnityEngine.Object.Destroy(infoBox2);
+			UnityEngine.Object.Destroy(base.gameObject);
+		}
+	}
+}

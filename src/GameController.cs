@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
+public enum TouchType { Left, Right }
+
 /// <summary>
 /// Remembers which side button each finger started on, keyed by fingerId.
 /// </summary>

@@ -1,5 +1,7 @@
 using UnityEngine;
 
+public enum PauseBoxState { Stopped, Show, Hide }
+
 /// <summary>
 /// Fading overlay held as a single static instance; Show and Hide only start a fade while no other
 /// fade is running.

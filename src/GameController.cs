@@ -124,7 +124,15 @@ public class GameController : MonoBehaviour
         {
             ballObj.rigidbody2D.AddTorque(-4f);
         }
-        CheckGameTouch();
+        // Mouse controls while no finger is on the screen, touch controls otherwise.
+        if (Input.touchCount == 0)
+        {
+            CheckTouch();
+        }
+        else
+        {
+            CheckGameTouch();
+        }
     }
     private bool TouchInside(GameObject g, Vector2 p)
     {

@@ -12,10 +12,9 @@ public class InfoBox : MonoBehaviour
 	public float speed;
 	public float move;
 	/// <summary>
-	/// Unity calls only Awake with a capital A, so this never runs and the bob swings around y = 0
-	/// from the start.
+	/// Keeps the scene's x and z; Update sets y from the bob.
 	/// </summary>
-	private void awake()
+	private void Awake()
 	{
 		position = base.transform.position;
 	}

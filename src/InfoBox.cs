@@ -12,7 +12,7 @@ public class InfoBox : MonoBehaviour
 	public float speed;
 	public float move;
 	/// <summary>
-	/// Keeps the scene's x and z; Update sets y from the bob.
+	/// Keeps the placed position; Update bobs y around it.
 	/// </summary>
 	private void Awake()
 	{
@@ -21,8 +21,7 @@ public class InfoBox : MonoBehaviour
 	private void Update()
 	{
 		angle += Time.deltaTime * speed;
-		position.y = Mathf.Sin(angle) * move;
-		base.transform.position = position;
+		base.transform.position = position + new Vector3(0f, Mathf.Sin(angle) * move, 0f);
 		GetTouch();
 	}
 	private void GetTouch()

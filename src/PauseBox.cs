@@ -14,6 +14,7 @@ public class PauseBox : MonoBehaviour
         // Instance is set before deactivating, so Show can reach the object later even though its
         // own Update no longer runs.
         Instance = this;
+        Visible = false;
         SetAlpha(Progress);
         // Starts hidden at alpha 0; Visible stays false until Show is called.
         Instance.gameObject.SetActive(false);
@@ -49,7 +50,7 @@ public class PauseBox : MonoBehaviour
     public static void Hide()
     {
         // The object is deactivated only when the fade-out reaches zero, in Update.
-        if ((Instance != null) && (Instance.state == PauseBoxState.Stopped))
+        if ((Instance != null) && (Instance.state == PauseBoxState.Stopped) && Visible)
         {
             Instance.state = PauseBoxState.Hide;
         }

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -106,7 +107,7 @@ public class ProgressBar : MonoBehaviour {
     /// </summary>
     public static void DestroyChildrens(GameObject go)
     {
-        foreach (Transform t in go.transform)
+        foreach (Transform t in go.transform.Cast<Transform>().ToArray())
         {
             Debug.Log("Call " + t.gameObject.name); 
             DestroyChildrens(t.gameObject);

@@ -216,7 +216,7 @@ public class GameTests : SceneTest
         Scenes.Wait(0.5f);
         Transform box = GameObject.Find("InfoBox").transform;
         Assert.Equal(5f, box.position.x);
-        Assert.Equal(Mathf.Sin(1.5f) * 0.2f, box.position.y, 3);
+        Assert.Equal(7f + Mathf.Sin(1.5f) * 0.2f, box.position.y, 3);
         Press(1f, 1f);
         Assert.Null(GameObject.Find("InfoBox"));
         Assert.Null(GameObject.Find("InfoBox2"));

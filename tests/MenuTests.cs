@@ -77,6 +77,16 @@ public class ShopTests : SceneTest
         Scenes.Wait(0.5f);
         Assert.False(PauseBox.Visible);
         Assert.Equal(0f, overlay.color.a);
+        // A Hide while hidden, or a shop left with the overlay shown, keeps the next Show working.
+        PauseBox.Hide();
+        Click(1f, 1f);
+        Scenes.Wait(0.5f);
+        Assert.Equal(1f, overlay.color.a);
+        Escape();
+        Scenes.Build("shop");
+        Click(1f, 1f);
+        Scenes.Wait(0.5f);
+        Assert.Equal(1f, PauseBox.Instance.GetComponent<SpriteRenderer>().color.a);
     }
 
     [Fact]

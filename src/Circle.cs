@@ -7,11 +7,11 @@ public class Circle : MonoBehaviour
 {
 	private void Update()
 	{
-		float num = Mathf.Abs(base.gameObject.rigidbody2D.angularVelocity) * 0.01f;
-		if (num > 2f)
+		float pitch = Mathf.Abs(base.gameObject.rigidbody2D.angularVelocity) * 0.01f;
+		if (pitch > 2f)
 		{
-			num = 2f;
+			pitch = 2f;
 		}
-		base.audio.pitch = num;
+		base.audio.pitch = pitch;
 	}
 }

@@ -148,10 +148,10 @@ public class GameController : MonoBehaviour
         {
             return;
         }
-        Vector2 vector = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+        Vector2 mousePoint = Camera.main.ScreenToWorldPoint(Input.mousePosition);
         turnLeft = false;
         turnRight = false;
-        if (Input.GetMouseButtonDown(0) && TouchInside(buttonChange, vector))
+        if (Input.GetMouseButtonDown(0) && TouchInside(buttonChange, mousePoint))
         {
             MusicManager.Instance.FadePlay(0.5f);
             FadeScene.LoadLevel("selectScene");

@@ -199,8 +199,8 @@ public class ProgressBar : MonoBehaviour {
 
             if ((null != bar.PointS) && (null !=bar.PointE))
             {
-                Vector2 PS = (Vector2)bar.PointS.transform.position;
-                Vector2 PE = (Vector2)bar.PointE.transform.position;
+                Vector2 PS = bar.PointS.transform.position;
+                Vector2 PE = bar.PointE.transform.position;
                 Vector2 DF = PE - PS;
                 float angle = Mathf.Atan2(DF.y, DF.x) * Mathf.Rad2Deg;
 

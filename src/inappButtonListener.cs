@@ -21,7 +21,7 @@ public class inappButtonListener : ButtonListener
         if (!this.updated)
         {
             InAppManager.PurchaseStateChanged += Purchased;
-            InAppViewer.ItemChanged += new InAppItemChanged(HandleItemChanged);
+            InAppViewer.ItemChanged += HandleItemChanged;
             UpdateButtons();
             this.updated = true;
         }
@@ -49,9 +49,9 @@ public class inappButtonListener : ButtonListener
 
     void UpdateButtons()
     {
-        string s = InAppViewer.Instance.GetActiveItemId();
+        string itemId = InAppViewer.Instance.GetActiveItemId();
         // Shows "-" when the product is available and "buy" otherwise.
-        if (InAppManager.IsProductAvailable(s))
+        if (InAppManager.IsProductAvailable(itemId))
         {
             if (text1 != null)
             {
